@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour
 		{
 			if(enemiesDefeated == levelEnemies)
 			{
-				StartCoroutine("LevelComplete",1f);
+				StartCoroutine("LevelComplete",1);
 			}
 		}
 

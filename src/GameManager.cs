@@ -42,8 +42,7 @@ public class GameManager : MonoBehaviour
 		// 0 means low and 1 means high, with 1 as the default, matching the key the main menu
 		// writes.
 		graphicsQuality = PlayerPrefs.GetInt("Graphics",1);
-		cashEarned = PlayerPrefs.GetFloat("CashEarned",100);
-		cashEarned = 500;
+		cashEarned = PlayerPrefs.GetFloat("CashEarned",500);
 		uicontroller.cash_text_UI.GetComponent<Text>().text = cashEarned + "$";
 		// The scene at build index 4 keeps its light's shadow setting, and values other than 0 or
 		// 1 leave shadows as they are.

@@ -64,6 +64,8 @@ public class LevelTests
 		Assert.Equal(1, game.audioManager[0].timesPlayed);
 		game.RemoveCash(50);
 		Assert.Equal("550$", TextOf(ui.cash_text_UI));
+		Host.Load(1);
+		Assert.Equal("550$", TextOf(ui.cash_text_UI));
 	}
 
 	[Fact]

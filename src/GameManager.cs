@@ -138,7 +138,6 @@ public class GameManager : MonoBehaviour
 			if(currentItem.Item_Type == vHealthItem.ItemType.HealthUp)
 			{
 				Invector.vCharacter Health = player.GetComponent<Invector.vCharacter>();
-				float currentHealth = Health.currentHealth + currentItem.value;
 				// Health is sold only below max health. Otherwise it returns before the other type
 				// checks and charges nothing.
 				if(Health.currentHealth <  Health.maxHealth)
